@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+[System.Serializable]
+public  class MP4 : MonoBehaviour
+{
+	
+ 
+	public virtual void  Awake ()
+	{
+		
+		Play ();
+	}
+	
+	public virtual void  Play ()
+	{
+		
+		// The routine is looked up by its string name, so renaming Playing breaks this call
+		// without a compile error.
+		StartCoroutine ("Playing");
+    
+    
+	}
+	
+	
+	public virtual void  Playing ()
+	{
+		
+		PlayClip ();
+		PlaySound ();
+		
+	}
+	
+	public virtual void  PlayClip ()
+	{
+    
+	}
+	
+	public virtual void  PlaySound ()
+	{
+   
+	}
+	public virtual void Main()
+	{
+	}
+}
