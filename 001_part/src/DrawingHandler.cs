@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Holoville.HOTween;
 using System.Collections.Generic;
 
 public class DrawingHandler : MonoBehaviour
@@ -637,9 +636,9 @@ GameObject hitted_ob ;
 		       {
 		          currentLineRender=  Instantiate(Line_Render_Prefab) as GameObject  ;
 		          currentLineRender.transform.parent = GameObject.Find("Lines"+GameAttributes.current_shape_id).transform ;
-		          LineRenderer lr =  currentLineRender.GetComponent<LineRenderer>() ;
-		          lr.SetWidth(lineRenderWitdth, lineRenderWitdth);
-		          lr.material = drawingMaterial ;
+		          LineRenderer lineRenderer =  currentLineRender.GetComponent<LineRenderer>() ;
+		          lineRenderer.SetWidth(lineRenderWitdth, lineRenderWitdth);
+		          lineRenderer.material = drawingMaterial ;
 		           currentLineZ -= 0.0001f ;
 		       }
 		   

@@ -3,6 +3,13 @@ using UnityEngine;
 [System.Serializable]
 public partial class smoothfollow2D : MonoBehaviour
 {
+	public float smoothTime;
+	public bool disable;
+	public bool follow = true;
+	public Transform target;
+	public float targetXOffset;
+	private Vector2 velocity;
+
 	public smoothfollow2D ()
 	{
 		smoothTime = 0.55f;

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Saves a picture of the screen in the platform folder and flashes the screen.
+/// </summary>
+public class ScreenShot : MonoBehaviour {
+
+	public CameraFlash cameraFlash;
+
+	public void TakeShot()
+	{
+		Application.CaptureScreenshot(FileManager.getPlatformPath() + "/mydraw-" + System.DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + ".png");
+		cameraFlash.Flash();
+	}
+}
