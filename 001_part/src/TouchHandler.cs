@@ -173,7 +173,7 @@ public class TouchHandler : MonoBehaviour {
 
 
 
-        } else if (touch.phase == TouchPhase.Canceled) {
+        } else if (touch.phase == TouchPhase.Ended) {
             Ray ray = Camera.main.ScreenPointToRay(touch.position);
             RaycastHit hit = new RaycastHit();
             if( Physics.Raycast(ray, out hit, rayLength)) {
