@@ -573,6 +573,8 @@ public class FrogController : MonoBehaviour
 						specialStar.GetComponent<FollowTarget> ();
 						speicalStarFollowTarget.reachedTarget = false;
 						speicalStarFollowTarget.traget [0] = starManagerComp.GetCurrentStar ().transform;
+						speicalStarFollowTarget.reachedCallBack = starManagerComp.AddingNewStarCallBack;
+						speicalStarFollowTarget.isRunning = true;
 				}
 	
 	
@@ -599,12 +601,12 @@ public class FrogController : MonoBehaviour
 				specialb.name = "SpecialButterFlies";
 				specialb.transform.parent = GameObject.Find ("Main").transform;
 
-				// A miss repeats the same word. The index wraps to 0 on reaching bugWords.Length -
-				// 1; with 4 words the order is 0, 1, 2, 0.
+				// A miss repeats the same word. The index wraps to 0 after the last word; with 4
+				// words the order is 0, 1, 2, 3, 0.
 				if (isCorrect) {
 						BugWord.currentBugWord++;
 				}
-				if (BugWord.currentBugWord == bugWords.Length - 1) {
+				if (BugWord.currentBugWord == bugWords.Length) {
 						BugWord.currentBugWord = 0;
 				}
 				bugWord = Instantiate (bugWords [BugWord.currentBugWord], Vector3.zero, 
