@@ -32,12 +32,12 @@ public  class MP4 : MonoBehaviour
 	
 	public virtual void  PlayClip ()
 	{
-    
+		((MovieTexture)renderer.material.mainTexture).Play ();
 	}
 	
 	public virtual void  PlaySound ()
 	{
-   
+		AudioManager.PlayClip (GetComponent<AudioSource> ());
 	}
 	public virtual void Main()
 	{
