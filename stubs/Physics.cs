@@ -15,6 +15,8 @@ namespace UnityEngine
     public sealed class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
+        public Vector3 center;
+        internal Vector3 middle => transform.position + center;
         internal Vector3 half
         {
             get
@@ -52,7 +54,7 @@ namespace UnityEngine
             foreach (BoxCollider box in Colliders())
             {
                 float near = 0, far = maxDistance;
-                Vector3 min = box.transform.position - box.half, max = box.transform.position + box.half;
+                Vector3 min = box.middle - box.half, max = box.middle + box.half;
                 float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
                 float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
                 for (int i = 0; i < 3 && near <= far; i++)
@@ -73,7 +75,7 @@ namespace UnityEngine
 
         static bool Overlap(BoxCollider a, BoxCollider b)
         {
-            Vector3 gap = a.transform.position - b.transform.position, reach = a.half + b.half;
+            Vector3 gap = a.middle - b.middle, reach = a.half + b.half;
             return Math.Abs(gap.x) < reach.x && Math.Abs(gap.y) < reach.y && Math.Abs(gap.z) < reach.z;
         }
 

@@ -65,7 +65,7 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "letters-game");
+        public static string persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "letters-game")).FullName;
         // The level the game last asked for; nothing is loaded.
         public static string requestedLevel;
 
