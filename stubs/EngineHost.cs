@@ -91,9 +91,11 @@ namespace UnityEngine
             }
         }
 
+        // The components of type T on the active objects of the scene, in hierarchy order.
+        internal static IEnumerable<T> Components<T>() => SceneObjects().SelectMany(g => g.components.OfType<T>());
+
         static List<MonoBehaviour> Behaviours(bool started) =>
-            SceneObjects().SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => !started || (b.started && b.enabled)).ToList();
+            Components<MonoBehaviour>().Where(b => !started || (b.started && b.enabled)).ToList();
 
         static object Send(MonoBehaviour b, string message)
         {

@@ -35,7 +35,7 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
         public static Object FindObjectOfType(Type type) =>
-            EngineHost.SceneObjects().SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+            EngineHost.Components<Component>().FirstOrDefault(type.IsInstanceOfType);
     }
 
     public sealed class GameObject : Object

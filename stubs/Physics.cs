@@ -45,7 +45,7 @@ namespace UnityEngine
         internal static readonly HashSet<(BoxCollider, BoxCollider)> overlaps = new HashSet<(BoxCollider, BoxCollider)>();
 
         static List<BoxCollider> Colliders() =>
-            EngineHost.SceneObjects().SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
+            EngineHost.Components<BoxCollider>().Where(c => c.enabled).ToList();
 
         // The nearest box the ray meets within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -102,7 +102,7 @@ namespace UnityEngine
         // The 2D box under the point, nearest the camera (lowest z) first; direction is not used.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
-            var hits = EngineHost.SceneObjects().SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c =>
+            var hits = EngineHost.Components<BoxCollider2D>().Where(c =>
             {
                 Vector3 p = c.transform.position, s = c.transform.lossyScale;
                 return c.enabled && Math.Abs(origin.x - p.x) <= Math.Abs(c.size.x * s.x) / 2 && Math.Abs(origin.y - p.y) <= Math.Abs(c.size.y * s.y) / 2;
@@ -116,7 +116,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public float farClipPlane = 1000;
-        public static Camera main => EngineHost.SceneObjects().Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => EngineHost.Components<Camera>().FirstOrDefault();
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
