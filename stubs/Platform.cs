@@ -30,17 +30,25 @@ namespace UnityEngine
     }
 
     // The host sets what the next frame sees; presses, keys and touches last that one frame.
+    // As on a device, the first touch also drives the mouse.
     public static class Input
     {
         public static Vector3 mousePosition;
-        public static Touch[] touches = new Touch[0];
+        static Touch[] current = new Touch[0];
         static bool mouseDown, mouseUp;
         static readonly List<KeyCode> keys = new List<KeyCode>();
 
+        public static Touch[] touches
+        {
+            get => current;
+            set { current = value; if (value.Length > 0) mousePosition = value[0].position; }
+        }
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
+        public static bool GetMouseButtonDown(int button) =>
+            button == 0 && (mouseDown || touchCount > 0 && touches[0].phase == TouchPhase.Began);
+        public static bool GetMouseButtonUp(int button) =>
+            button == 0 && (mouseUp || touchCount > 0 && touches[0].phase >= TouchPhase.Ended);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
         public static void PressMouse(Vector3 position) { mousePosition = position; mouseDown = true; }
@@ -71,9 +79,9 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) => requestedLevel = name;
 
-        // Writes a blank (white) 1x1 PNG, since nothing is rendered.
+        // Writes a blank (white) 1x1 PNG, since nothing is rendered, under persistentDataPath as a phone does.
         public static void CaptureScreenshot(string filename) =>
-            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), Convert.FromBase64String(
+            File.WriteAllBytes(persistentDataPath + "/" + filename, Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGP4DwQACfsD/fteaysAAAAASUVORK5CYII="));
     }
 

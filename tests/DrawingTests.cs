@@ -47,10 +47,12 @@ public class DrawingTests
         return handler;
     }
 
+    // A finger stroke, as a phone gives it: touches alone.
     static void Stroke(float y)
     {
-        Drag(Px(-2, y), Px(-1, y), Px(0, y), Px(1, y));
-        Release();
+        Touch(TouchPhase.Began, Px(-2, y));
+        for (int x = -1; x <= 1; x++) Touch(TouchPhase.Moved, Px(x, y));
+        Touch(TouchPhase.Ended, Px(1, y));
     }
 
     static Transform Lines(int id) => GameObject.Find("LinesGroups").transform.Find("Lines" + id);
@@ -58,7 +60,7 @@ public class DrawingTests
     [Fact]
     public void Strokes_are_drawn_in_the_chosen_pens_material_and_width()
     {
-        var handler = Open(RuntimePlatform.LinuxPlayer);
+        var handler = Open(RuntimePlatform.Android);
         Assert.Equal(1f, handler.brushSizeButtons[1].GetComponent<SpriteRenderer>().color.a);
         Assert.Equal(0.4f, handler.brushSizeButtons[0].GetComponent<SpriteRenderer>().color.a);
         Stroke(0);
@@ -69,12 +71,15 @@ public class DrawingTests
         Assert.Equal(PenColor.thickness2, line.startWidth);
 
         var red = Find("pens").transform.GetChild(1).GetComponent<PenColor>();
-        Click(Px(red.gameObject));
+        Tap(red.gameObject);
         Run(0.5f);
         Stroke(1);
         Assert.Equal(2, Lines(1).childCount);
         Assert.Same(red.drawingMaterial, Lines(1).GetChild(1).GetComponent<LineRenderer>().material);
-        Assert.Equal(PenColor.MoveCase.BACKWARD, Find("pens").transform.GetChild(0).GetComponent<PenColor>().currentmovecase);
+        var white = Find("pens").transform.GetChild(0).GetComponent<PenColor>();
+        Assert.Equal(PenColor.MoveCase.BACKWARD, white.currentmovecase);
+        Tap(white.gameObject);
+        Assert.Equal(PenColor.MoveCase.FORWARD, white.currentmovecase);
     }
 
     [Fact]

@@ -55,9 +55,11 @@ public class FrogTests
         return spawner.gameObject;
     }
 
+    // On a phone, with taps given as touches alone.
     static FrogController Open()
     {
         Reset();
+        Application.platform = RuntimePlatform.Android;
         Cam();
         var main = Make("Main");
         Add<AudioSource>(main);
@@ -115,15 +117,15 @@ public class FrogTests
         return controller;
     }
 
-    static void ClickAt(string path)
+    static void TapAt(string path)
     {
-        Click(Px(Find(path)));
+        Tap(Find(path));
     }
 
     static void BeginChallenge()
     {
         Object.Instantiate(Find("Frog").GetComponent<FrogController>().bugSpwanerComp.prefabs[0], new Vector3(1, 1, 0), Quaternion.identity);
-        ClickAt("Bug");
+        TapAt("Bug");
         Run(7);
     }
 
@@ -139,7 +141,7 @@ public class FrogTests
         Assert.Equal("challenge", Find("Main").GetComponent<AudioSource>().clip.name);
         Assert.False(Find("ButterFliesSpwaners/spawner").GetComponent<Spawner>().isRunning);
 
-        ClickAt("SpecialButterFlies/butterflyContainer 1/butterfly");
+        TapAt("SpecialButterFlies/butterflyContainer 1/butterfly");
         Assert.Equal(frog.correctAnswerSFX, AnswerSound().clip);
         Run(5);
         Assert.Equal(2, WordId());
@@ -156,7 +158,7 @@ public class FrogTests
         var frog = Open();
         BeginChallenge();
         var word = Find("bug-word");
-        ClickAt("SpecialButterFlies/butterflyContainer 2/butterfly");
+        TapAt("SpecialButterFlies/butterflyContainer 2/butterfly");
         Assert.Equal(frog.wrongAnswerSFX, AnswerSound().clip);
         Assert.False(frog.isLoading);
         Assert.Same(word, Find("bug-word"));
@@ -178,7 +180,7 @@ public class FrogTests
             var container = (GameObject)Object.Instantiate(Find("ButterFliesSpwaners/spawner").GetComponent<Spawner>().prefabs[0]);
             container.transform.parent = Find("ButterFlies").transform;
             container.transform.position = new Vector3(0, 2, 0);
-            Click(Px(0, 2));
+            Tap(container.transform.Find("butterfly").gameObject);
             Run(1.5f);
         }
         Assert.Equal(1, bugs.childCount);

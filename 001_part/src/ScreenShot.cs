@@ -9,7 +9,7 @@ public class ScreenShot : MonoBehaviour {
 
 	public void TakeShot()
 	{
-		Application.CaptureScreenshot(FileManager.getPlatformPath() + "/mydraw-" + System.DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + ".png");
+		Application.CaptureScreenshot("mydraw-" + System.DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + ".png");
 		cameraFlash.Flash();
 	}
 }
