@@ -133,4 +133,20 @@ public class DragDropTests
         Assert.Equal(-2f, piece.transform.position.x, 3);
         Assert.Equal(0f, piece.transform.position.y, 3);
     }
+
+    [Fact]
+    public void The_move_sound_waits_until_a_held_piece_has_moved_past_the_threshold()
+    {
+        Open();
+        Menu();
+        Unload("Main", "menu-shapes");
+        var level = Level(1);
+        level.dragdrop_move = Clip("move");
+        var sound = level.GetComponents<AudioSource>()[1];
+        Drag(Px(-2, 0), Px(-2, 0));
+        Assert.NotEqual(level.dragdrop_move, sound.clip);
+        Input.mousePosition = Px(-1, 0);
+        Step();
+        Assert.Equal(level.dragdrop_move, sound.clip);
+    }
 }

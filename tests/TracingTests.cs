@@ -4,7 +4,8 @@ using static Scene;
 
 public class TracingTests
 {
-    // Letter id with one part through check-points 1, 2, 3 at x -2, 0, 2.
+    // Letter id with one part through check-points 1, 2, 3 at x -2, 0, 2, a dot (4) at (0, -1.5)
+    // and the background above it.
     static GameObject Letter(int id)
     {
         var letter = Make("shape");
@@ -19,7 +20,12 @@ public class TracingTests
             Add<CheckPointAttributes>(point).index = i;
             Add<BoxCollider2D>(point).size = new Vector2(0.5f, 0.5f);
         }
+        var dot = Add<CheckPointAttributes>(Make("check-point", points, 0, -1.5f, -1));
+        dot.index = 4;
+        dot.single_touch = true;
+        Add<BoxCollider2D>(dot.gameObject).size = new Vector2(0.5f, 0.5f);
         Add<BoxCollider2D>(Make("letter-animation-collider", letter)).size = new Vector2(10, 4);
+        Add<BoxCollider2D>(Make("letter-bg", letter, 0, 3.5f)).size = new Vector2(10, 2);
         return EngineHost.Prefab(letter);
     }
 
@@ -88,6 +94,29 @@ public class TracingTests
         Key(KeyCode.LeftArrow);
         Assert.Equal(1, GameAttributes.current_shape_id);
         Assert.Equal(handler.reached_limit, handler.GetComponent<AudioSource>().clip);
+    }
+
+    [Fact]
+    public void After_a_slip_onto_the_background_the_next_mouse_stroke_is_judged()
+    {
+        var handler = Open(RuntimePlatform.LinuxPlayer);
+        Drag(Px(-2, 0), Px(-1, 0), Px(-1, 3.5f));
+        Release();
+        Assert.Equal(handler.oops_tryagain, handler.GetComponent<AudioSource>().clip);
+        Drag(Px(-2, 0), Px(-1, 0), Px(0, 0), Px(1, 0), Px(2, 0));
+        Release();
+        Assert.Equal(handler.positive_win, handler.GetComponent<AudioSource>().clip);
+        Assert.Equal(50, Lines()[0].GetComponent<LineRenderer>().positionCount);
+    }
+
+    [Fact]
+    public void A_tapped_dot_slid_on_over_the_letter_is_judged_as_a_stroke()
+    {
+        var handler = Open(RuntimePlatform.Android);
+        Touch(TouchPhase.Began, Px(0, -1.5f));
+        Touch(TouchPhase.Moved, Px(1, -1.5f));
+        Touch(TouchPhase.Ended, Px(1, -1.5f));
+        Assert.Equal(handler.oops_tryagain, handler.GetComponent<AudioSource>().clip);
     }
 
     [Fact]

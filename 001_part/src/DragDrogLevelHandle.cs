@@ -127,6 +127,7 @@ public class DragDrogLevelHandle : MonoBehaviour {
 						movingobject= rayhit.collider.gameObject;
 						Vector3 mouse_pos = Camera.main.ScreenToWorldPoint(new Vector3 (Input.mousePosition.x,Input.mousePosition.y));
 						start_drag = true;
+						prevpos = mouse_pos;
 						//find offset
 						xoffset = mouse_pos.x - rayhit.collider.transform.position.x;
 						yoffset = mouse_pos.y - rayhit.collider.transform.position.y;

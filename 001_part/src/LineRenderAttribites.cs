@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The points of one drawn line; Points may start null.
+/// The points of one drawn line.
 /// </summary>
 public class LineRenderAttribites : MonoBehaviour {
 
 	public int NumberOfPoints;
-	public List<Vector3> Points;
+	public List<Vector3> Points = new List<Vector3>();
 }

@@ -112,7 +112,7 @@ public class TouchHandler : MonoBehaviour {
 		    }
 		    // Releasing the mouse ends the stroke and resets the per-gesture flags, in the same
 		    // way as the touch end path.
-		    if (Input.GetMouseButtonUp(0) && started) {
+		    if (Input.GetMouseButtonUp(0)) {
 			    EndTouchLetterHandle();
 			    started = false;
     			
