@@ -14,16 +14,15 @@ public class TracingTests
         var part = Add<LetterPart>(points);
         part.order = new[] { 1, 2, 3 };
         part.priority = 1;
-        for (int i = 1; i <= 3; i++)
+        CheckPointAttributes Point(int index, float x, float y)
         {
-            var point = Make("check-point", points, 2 * i - 4, 0, -1);
-            Add<CheckPointAttributes>(point).index = i;
-            Add<BoxCollider2D>(point).size = new Vector2(0.5f, 0.5f);
+            var point = Add<CheckPointAttributes>(Make("check-point", points, x, y, -1));
+            point.index = index;
+            Add<BoxCollider2D>(point.gameObject).size = new Vector2(0.5f, 0.5f);
+            return point;
         }
-        var dot = Add<CheckPointAttributes>(Make("check-point", points, 0, -1.5f, -1));
-        dot.index = 4;
-        dot.single_touch = true;
-        Add<BoxCollider2D>(dot.gameObject).size = new Vector2(0.5f, 0.5f);
+        for (int i = 1; i <= 3; i++) Point(i, 2 * i - 4, 0);
+        Point(4, 0, -1.5f).single_touch = true;
         Add<BoxCollider2D>(Make("letter-animation-collider", letter)).size = new Vector2(10, 4);
         Add<BoxCollider2D>(Make("letter-bg", letter, 0, 3.5f)).size = new Vector2(10, 2);
         return EngineHost.Prefab(letter);
