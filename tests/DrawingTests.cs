@@ -80,6 +80,12 @@ public class DrawingTests
         Assert.Equal(PenColor.MoveCase.BACKWARD, white.currentmovecase);
         Tap(white.gameObject);
         Assert.Equal(PenColor.MoveCase.FORWARD, white.currentmovecase);
+
+        // A slow drag, a hundredth of a unit a frame, still draws.
+        Touch(TouchPhase.Began, Px(-2, -1));
+        for (int i = 1; i <= 30; i++) Touch(TouchPhase.Moved, Px(-2 + i / 100f, -1));
+        Touch(TouchPhase.Ended, Px(-1.7f, -1));
+        Assert.True(Lines(1).GetChild(2).GetComponent<LineRenderer>().positionCount >= 5);
     }
 
     [Fact]

@@ -263,11 +263,10 @@ GameObject hitted_ob ;
 		
 		 
 		 float   distance  = Vector3.Distance(t, prevPoint) ;
-		 // prevPoint is updated even when no point is added. A very slow drag that moves less than
-		 // 0.03 world units per step therefore adds no points.
-		 prevPoint = t ;
+		 // prevPoint is the last point added, so a slow drag still adds a point every 0.03 units.
 		 if(distance >=.03f)
 		 {
+		       prevPoint = t ;
 		       LineRenderer lr = currentLineRender.GetComponent<LineRenderer>();
 		       LineRenderAttribites render_carrier = currentLineRender.GetComponent<LineRenderAttribites>() ;
 		       int num = render_carrier.NumberOfPoints;
