@@ -24,9 +24,9 @@ public class DragDropMovingObj : MonoBehaviour {
 			float x = Mathf.SmoothStep(transform.position.x,sourcepoint.transform.position.x,smoothSpeed * Time.deltaTime);
 			float y = Mathf.SmoothStep(transform.position.y,sourcepoint.transform.position.y,smoothSpeed * Time.deltaTime);
 			transform.position = new Vector3(x,y,transform.position.z);
-			// Within 0.024 units it snaps exactly to the source point, since the easing alone
-			// would only approach it.
-			if (Vector3.Distance (sourcepoint.position, transform.position) <= 0.024f) {
+			// Within 0.024 units in x and y it snaps exactly to the source point, since the
+			// easing alone would only approach it. The piece keeps its own z.
+			if (Vector2.Distance (sourcepoint.position, transform.position) <= 0.024f) {
 				dropped = false;
 				ResetToSourcePoint ();
 			}
