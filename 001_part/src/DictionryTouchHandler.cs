@@ -170,7 +170,7 @@ public class DictionryTouchHandler : MonoBehaviour {
 					ResetDictionaryTouchFlags();
 				}
 			}
-		}else if(touch.phase == TouchPhase.Ended)
+		}else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 		{
 			EndButtonsHandle();
 			EndTouchHandle();

@@ -183,7 +183,7 @@ public class DragDrogLevelHandle : MonoBehaviour {
 			if(pressed){
 				Draging(touch.position);
 			}
-		} else if (touch.phase == TouchPhase.Ended) {
+		} else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 			touchEnd();
 			EndButtonsHandle ();
 			pressed = false;

@@ -307,7 +307,7 @@ GameObject hitted_ob ;
 					}
 					
 				}
-				else if(t.phase == TouchPhase.Ended)
+				else if(t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
 				{
 					Ray ray = cam.ScreenPointToRay(t.position);
 					RaycastHit hit = new RaycastHit();

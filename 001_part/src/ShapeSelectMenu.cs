@@ -106,7 +106,7 @@ public class ShapeSelectMenu : MonoBehaviour {
 			}
 
 		}
-		else if (firstTouch.phase == TouchPhase.Ended) {
+		else if (firstTouch.phase == TouchPhase.Ended || firstTouch.phase == TouchPhase.Canceled) {
 
 			Ray landingRay = Camera.main.ScreenPointToRay(firstTouch.position);
 			RaycastHit rayInfo = new RaycastHit();

@@ -173,7 +173,7 @@ public class TouchHandler : MonoBehaviour {
 
 
 
-        } else if (touch.phase == TouchPhase.Ended) {
+        } else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
             Ray ray = Camera.main.ScreenPointToRay(touch.position);
             RaycastHit hit = new RaycastHit();
             if( Physics.Raycast(ray, out hit, rayLength)) {
