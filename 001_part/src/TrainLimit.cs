@@ -44,15 +44,15 @@ public class TrainLimit : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Exit clears the flag for either limit type, whichever of the two objects leaves.
+    /// Exit clears the flag when the object that set it for this limit type leaves.
     /// </summary>
     void OnTriggerExit(Collider col){
-        if (col.gameObject.name == "train-letter") {
+        if (limittype == LimitType.LIMIT2 && col.gameObject.name == "train-letter") {
             TrainLetter tlcomp = col.gameObject.GetComponent<TrainLetter>();
             if(tlcomp.id == lastPartId){
                 reachedlimit = false;
             }
-        } else if (col.gameObject.name == "train-pocket") {
+        } else if (limittype == LimitType.LIMIT1 && col.gameObject.name == "train-pocket") {
             reachedlimit = false;
         }
     }
